@@ -111,8 +111,8 @@ public class PlayerController : MonoBehaviour
     }
     /// <summary>
     /// Five rays spaced width/5 apart from the left edge. For a width of 1 they sit at offsets 0,
-    /// 0.2 ... 0.8, so the right edge is not probed. Each ray starts skindWidth above the bottom
-    /// and reaches only skindWidth down.
+    /// 0.2 ... 0.8, so the right edge is not probed. Each ray starts skindWidth below the bottom,
+    /// outside the player's own collider, and reaches skindWidth further down.
     /// </summary>
     bool CheckVerticalCollision()
     {
@@ -122,7 +122,7 @@ public class PlayerController : MonoBehaviour
         for (int i = 0; i < 5; i++)
         {
 
-            Vector2 raycastOrigin = new Vector2(raycastOriginBounds.min.x + horizontalGap * i, raycastOriginBounds.min.y + skindWidth);
+            Vector2 raycastOrigin = new Vector2(raycastOriginBounds.min.x + horizontalGap * i, raycastOriginBounds.min.y - skindWidth);
             RaycastHit2D hit = Physics2D.Raycast(raycastOrigin, -Vector2.up, skindWidth);
             if (hit)
             {

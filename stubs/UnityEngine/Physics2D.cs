@@ -68,7 +68,7 @@ public static class Physics2D
         }).ToArray();
     }
 
-    // A box that holds the origin is not hit.
+    // As in Unity, a box that holds the origin is hit at distance 0; a ray along a box's edge misses it.
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
     {
         RaycastHit2D hit = new RaycastHit2D();
@@ -77,8 +77,8 @@ public static class Physics2D
             Bounds b = c.bounds;
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             if (Slab(origin.x, direction.x, b.min.x, b.max.x, ref enter, ref exit) && Slab(origin.y, direction.y, b.min.y, b.max.y, ref enter, ref exit)
-                && enter >= 0 && enter <= exit && enter <= distance && (!hit || enter < hit.distance))
-                hit = new RaycastHit2D { distance = enter, collider = c };
+                && exit > 0 && enter <= exit && enter <= distance && (!hit || Math.Max(enter, 0) < hit.distance))
+                hit = new RaycastHit2D { distance = Math.Max(enter, 0), collider = c };
         }
         return hit;
     }
@@ -86,7 +86,7 @@ public static class Physics2D
     static bool Slab(float origin, float direction, float min, float max, ref float enter, ref float exit)
     {
         if (direction == 0)
-            return origin >= min && origin <= max;
+            return origin > min && origin < max;
         float t1 = (min - origin) / direction, t2 = (max - origin) / direction;
         enter = Math.Max(enter, Math.Min(t1, t2));
         exit = Math.Min(exit, Math.Max(t1, t2));
