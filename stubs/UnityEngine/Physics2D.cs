@@ -75,10 +75,10 @@ public static class Physics2D
         foreach (Collider2D c in Active<Collider2D>())
         {
             Bounds b = c.bounds;
-            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            float enter = 0, exit = float.PositiveInfinity;
             if (Slab(origin.x, direction.x, b.min.x, b.max.x, ref enter, ref exit) && Slab(origin.y, direction.y, b.min.y, b.max.y, ref enter, ref exit)
-                && exit > 0 && enter <= exit && enter <= distance && (!hit || Math.Max(enter, 0) < hit.distance))
-                hit = new RaycastHit2D { distance = Math.Max(enter, 0), collider = c };
+                && exit > 0 && enter <= exit && enter <= distance && (!hit || enter < hit.distance))
+                hit = new RaycastHit2D { distance = enter, collider = c };
         }
         return hit;
     }
