@@ -126,7 +126,7 @@ public class PlayerController : MonoBehaviour
             RaycastHit2D hit = Physics2D.Raycast(raycastOrigin, -Vector2.up, skindWidth);
             if (hit)
             {
-                if ((hit.distance <= skindWidth))
+                if (hit.distance <= skindWidth)
                 {
                     return true;
                 }
