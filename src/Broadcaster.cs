@@ -41,9 +41,9 @@ public class Broadcaster : MonoBehaviour
                 lineCoords.Add(transform.position);
                 // The line starts at this radio and runs through the broadcasters in the order
                 // they were found.
-                foreach (Transform T in contactedBroadcasters)
+                foreach (Transform broadcaster in contactedBroadcasters)
                 {
-                    lineCoords.Add(T.transform.position);
+                    lineCoords.Add(broadcaster.position);
                 }
                 GetComponent<LineRenderer>().positionCount = lineCoords.Count;
                 GetComponent<LineRenderer>().SetPositions(lineCoords.ToArray());
