@@ -16,7 +16,7 @@ public class Broadcaster : MonoBehaviour
     List<broadcastReceiver> Receivers = new List<broadcastReceiver>();
     public float broadcastRadius = 3;
     private float timer = 0;
-    float broadcastTimer = 0.25f;
+    float broadcastDelay = 0.25f;
     public List<Transform> contactedBroadcasters = new List<Transform>();
     public bool connectionPaired = false;
     // Start is called before the first frame update
@@ -29,7 +29,7 @@ public class Broadcaster : MonoBehaviour
     void Update()
     {
         timer += Time.deltaTime;
-        if (timer > broadcastTimer)
+        if (timer > broadcastDelay)
         {
             // The result is recomputed on each check, so moving a pillar away closes the
             // transmission again.
