@@ -188,47 +188,47 @@ public class PlayerController : MonoBehaviour
             }
         }
     }
-    public void PickUp(Transform Object)
+    public void PickUp(Transform item)
     {
         // Takes the object out of the other player's hands, so anotherPlayer must be assigned.
-        if (anotherPlayer.carriedObject == Object)
+        if (anotherPlayer.carriedObject == item)
         {
             anotherPlayer.doesCarry = false;
             anotherPlayer.carriedObject = null;
         }
         doesCarry = true;
-        carriedObject = Object;
+        carriedObject = item;
         if (carriedObject.GetComponent<CircleCollider2D>())
             carriedObjectSize = carriedObject.GetComponent<CircleCollider2D>().bounds.size;
         // If the object has both colliders, the box size is used.
         if (carriedObject.GetComponent<BoxCollider2D>())
             carriedObjectSize = carriedObject.GetComponent<BoxCollider2D>().bounds.size;
     }
-    public void Throw(Transform Object)
+    public void Throw(Transform item)
     {
         doesCarry = false;
         // Thrown up at 45° toward the facing side: 0.5 × 20 gives an impulse of 10 on each axis.
         Vector2 throwVector = new Vector2(0.5f, 0.5f);
         if (!facingRight)
             throwVector.x *= -1;
-        if (Object.GetComponent<BombScript>())
+        if (item.GetComponent<BombScript>())
         {
-            Object.GetComponent<BombScript>().active = true;
+            item.GetComponent<BombScript>().active = true;
             // Resetting the timer gives a freshly thrown bomb the full 0.25 s before a collision
             // can set it off.
-            Object.GetComponent<BombScript>().timer = 0;
+            item.GetComponent<BombScript>().timer = 0;
         }
 
-        Object.GetComponent<Rigidbody2D>().AddForce(throwVector * throwStrenght, ForceMode2D.Impulse);
+        item.GetComponent<Rigidbody2D>().AddForce(throwVector * throwStrenght, ForceMode2D.Impulse);
         carriedObject = null;
     }
-    public void Drop(Transform Object)
+    public void Drop(Transform item)
     {
         doesCarry = false;
-        if (Object.GetComponent<BombScript>())
+        if (item.GetComponent<BombScript>())
         {
-            Object.GetComponent<BombScript>().active = true;
-            Object.GetComponent<BombScript>().timer = 0;
+            item.GetComponent<BombScript>().active = true;
+            item.GetComponent<BombScript>().timer = 0;
         }
         // The object stays where it is and is no longer moved with the player.
         carriedObject = null;
